@@ -1,0 +1,9 @@
+using LitJson;
+
+using Message;
+
+using UnityEngine;
+
+public class UIRankCellController2 : MonoBehaviour
+{
+}

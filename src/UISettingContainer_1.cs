@@ -1,0 +1,77 @@
+using UnityEngine;
+
+/// <summary>
+/// Pages through item help text; titleArray and contenteArray are matched by index and must stay
+/// the same length.
+/// </summary>
+public class UISettingContainer_1 : MonoBehaviour {
+
+	public UIScrollView scrollView;
+	public UILabel labelTitle;
+	public UILabel labelContent;
+	public UILabel labelPage;
+
+	private int _page = 0;
+	private int _pageCount;
+	private bool _isNeedRet = false;
+
+	private string[] titleArray = {
+		"增益道具",
+		"负面道具",
+		"开局使用道具"
+	};
+	private string[] contenteArray = {
+		"筹码：一定时间内金币双倍出现\n\n防毒面具：保护玩家的防护罩抵挡一次伤害\n\n章鱼：超强的吸力让赛道上金币无处可藏",
+		"铁裤衩：下滑动作一定时间内被禁止操作\n\n达斯王：速度成倍增加，你有能力驾驭它吗？",
+		"飞行心：开局无视一切飞行一段距离\n\n爱情魔法球-男：不限时防护罩，猛男专用款哦\n\n爱情魔法球-女：不限时防护罩，美女专用款哦"
+	};
+
+	// Use this for initialization
+	void Start () {
+		// The page count comes from titleArray, so every title needs its own content entry.
+		_page = 0;
+		_pageCount = titleArray.Length;
+		_isNeedRet = false;
+		Display(_page);
+	}
+	
+	void LateUpdate () {
+		// The offset is reset again a frame after a page turn, once the label has resized the
+		// content.
+		if(_isNeedRet) {
+			ResetOffset();
+			_isNeedRet = false;
+		}
+	}
+
+	public void GoLeft() {
+		if(_page > 0) {
+			_page--;
+			_isNeedRet = true;
+			Display(_page);
+		}
+	}
+
+	public void GoRight() {
+		if(_page < _pageCount - 1) {
+			_page++;
+			_isNeedRet = true;
+			Display(_page);
+		}
+	}
+
+	void Display(int page) {
+		// The page number shown is one-based, e.g. "1/3" for the first of three pages.
+		labelPage.text = "" + (_page+1) + "/" + _pageCount;
+		labelTitle.text = titleArray[_page];
+		labelContent.text = contenteArray[_page];
+		ResetOffset();
+	}
+
+	void ResetOffset() {
+		// Only the vertical clip offset is cleared, which scrolls back to the top and keeps x as
+		// it is.
+		Vector2 v2 = scrollView.gameObject.GetComponent<UIPanel>().clipOffset;
+		scrollView.gameObject.GetComponent<UIPanel>().clipOffset = new Vector2(v2.x, 0);
+	}
+}
