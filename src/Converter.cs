@@ -42,7 +42,7 @@ public class Converter {
 
     public static float GetBigEndian(float value) {
         if (BitConverter.IsLittleEndian) {
-            return swapByteOrder((int)value);
+            return BitConverter.ToSingle(BitConverter.GetBytes(swapByteOrder(BitConverter.ToInt32(BitConverter.GetBytes(value), 0))), 0);
         }
         return value;
     }

@@ -23,6 +23,7 @@ namespace Protocols
 		public override Util.BinaryOutputStream Serialize (Util.BinaryOutputStream output)
 		{
 			output.WriteShort (retcode);
+			output.WriteList<Gift>(listGift);
 			return output;
 		}
 		

@@ -7,7 +7,7 @@ namespace Protocols
 
 		}
 		
-		public SaveRoleRe():this(1001)
+		public SaveRoleRe():this(2001)
 		{
 
 		}

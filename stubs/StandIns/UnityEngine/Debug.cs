@@ -1,0 +1,11 @@
+// Stand-in for the Unity 4 engine: the game's log, printed on the console.
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void LogError(object message)
+		{
+			System.Console.WriteLine("Error: " + message);
+		}
+	}
+}
