@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset addresses and the network state.
+/// </summary>
+public static class Util
+{
+	public static string RemoteAssetURL(string fileName)
+	{
+		return Const.SERVER_URL + fileName;
+	}
+
+	/// <summary>
+	/// Where a downloaded asset bundle is kept; with an empty name, the folder (ending in '/').
+	/// </summary>
+	public static string LocalAssetBundlePath(string fileName)
+	{
+		return Application.persistentDataPath + "/" + Const.ResDirectory + fileName;
+	}
+
+	public static bool IsWifi
+	{
+		get { return Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork; }
+	}
+
+	public static bool NetAvailable
+	{
+		get { return Application.internetReachability != NetworkReachability.NotReachable; }
+	}
+}
