@@ -1,0 +1,1 @@
+-- The Game scene's start, run by the Lua bridge from the common bundle.

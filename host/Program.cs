@@ -1,0 +1,174 @@
+// The start: does what the Unity player does for the built game. It sets the data folder, the
+// platform and the network, builds the scenes, runs frames and plays a timed script:
+//   Host.exe [--data DIR] [--platform Android|IPhonePlayer] [--network wifi|mobile|none] [--scene N|NAME]
+//            [--fast] [--seconds S] STEP...
+// where each STEP is TIME:ACTION, ACTION one of
+//   screen                         print each active object with its label text and sprite name
+//   key:NAME                       press a key (KeyCode name) for one frame
+//   click:PATH                     click the active button whose path ends with PATH
+//   send:OBJECT:METHOD[:ARG]       send a message (ARG an int, true/false or text) to an object by name
+//   network:wifi|mobile|none       change the network
+//   quit                           end the run
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Console.OutputEncoding = new UTF8Encoding(false);
+			ServicePointManager.DefaultConnectionLimit = 16;
+			object scene = 0;
+			bool fast = false;
+			float seconds = 60;
+			List<KeyValuePair<float, string>> steps = new List<KeyValuePair<float, string>>();
+			for (int i = 0; i < args.Length; i++)
+			{
+				switch (args[i])
+				{
+					case "--data": PlayerLoop.dataPath = System.IO.Path.GetFullPath(args[++i]); break;
+					case "--platform": PlayerLoop.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]); break;
+					case "--network": PlayerLoop.reachability = Network(args[++i]); break;
+					case "--scene": int index; scene = int.TryParse(args[++i], out index) ? (object)index : args[i]; break;
+					case "--fast": fast = true; break;
+					case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
+					default:
+						int colon = args[i].IndexOf(':');
+						steps.Add(new KeyValuePair<float, string>(float.Parse(args[i].Substring(0, colon), CultureInfo.InvariantCulture), args[i].Substring(colon + 1)));
+						break;
+				}
+			}
+			steps = steps.OrderBy(s => s.Key).ToList();
+			PlayerLoop.sceneBuilder = Scenes.Build;
+			PlayerLoop.LoadLevelNow(scene);
+			DateTime start = DateTime.Now;
+			while (!PlayerLoop.quitRequested && Time.time < seconds)
+			{
+				while (steps.Count > 0 && steps[0].Key <= Time.time)
+				{
+					Run(steps[0].Value);
+					steps.RemoveAt(0);
+				}
+				PlayerLoop.Frame();
+				if (!fast)
+				{
+					double ahead = Time.realtimeSinceStartup - (DateTime.Now - start).TotalSeconds;
+					if (ahead > 0)
+					{
+						Thread.Sleep(TimeSpan.FromSeconds(ahead));
+					}
+				}
+				else
+				{
+					Thread.Sleep(1);
+				}
+			}
+			Console.WriteLine("[host] end at " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s");
+			return 0;
+		}
+
+		static NetworkReachability Network(string name)
+		{
+			return name == "wifi" ? NetworkReachability.ReachableViaLocalAreaNetwork
+				: name == "mobile" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.NotReachable;
+		}
+
+		static void Run(string step)
+		{
+			string[] parts = step.Split(new[] { ':' }, 4);
+			Console.WriteLine("[host] " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s: " + step);
+			switch (parts[0])
+			{
+				case "screen": PrintScreen(); break;
+				case "key": PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
+				case "network": PlayerLoop.reachability = Network(parts[1]); break;
+				case "quit": PlayerLoop.quitRequested = true; break;
+				case "click":
+					UIButton button = PlayerLoop.Objects.Where(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]))
+						.Select(o => o.GetComponent<UIButton>()).LastOrDefault(b => b != null);
+					if (button == null)
+					{
+						Console.WriteLine("[host] no button " + parts[1]);
+						return;
+					}
+					button.SendMessage("OnClick");
+					break;
+				case "send":
+					GameObject target = PlayerLoop.Objects.LastOrDefault(o => o.name == parts[1]);
+					if (target == null)
+					{
+						Console.WriteLine("[host] no object " + parts[1]);
+						return;
+					}
+					target.SendMessage(parts[2], parts.Length < 4 ? null : Argument(parts[3]));
+					break;
+				default: Console.WriteLine("[host] unknown step " + step); break;
+			}
+		}
+
+		static object Argument(string text)
+		{
+			int number;
+			bool flag;
+			return int.TryParse(text, out number) ? (object)number : bool.TryParse(text, out flag) ? (object)flag : text;
+		}
+
+		static string Path(GameObject go)
+		{
+			return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+		}
+
+		static void PrintScreen()
+		{
+			foreach (GameObject root in PlayerLoop.Objects.Where(o => o.transform.parent == null && o.activeInHierarchy))
+			{
+				Print(root, 1);
+			}
+		}
+
+		static void Print(GameObject go, int depth)
+		{
+			StringBuilder line = new StringBuilder(new string(' ', depth * 2) + go.name);
+			UILabel label = go.GetComponent<UILabel>();
+			UISprite sprite = go.GetComponent<UISprite>();
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			UniWebView web = go.GetComponent<UniWebView>();
+			if (label != null)
+			{
+				line.Append(" \"" + label.text + "\"");
+			}
+			if (sprite != null)
+			{
+				line.Append(" <" + sprite.spriteName + ">");
+			}
+			if (bar != null)
+			{
+				line.Append(" [" + (int)(bar.value * 100) + "%]");
+			}
+			if (go.GetComponent<UIButton>() != null)
+			{
+				line.Append(" (button)");
+			}
+			if (web != null)
+			{
+				line.Append(" web view " + (web.shown ? "shown" : "hidden") + ": " + web.pageText);
+			}
+			Console.WriteLine(line);
+			for (int i = 0; i < go.transform.childCount; i++)
+			{
+				if (go.transform.GetChild(i).gameObject.activeInHierarchy)
+				{
+					Print(go.transform.GetChild(i).gameObject, depth + 1);
+				}
+			}
+		}
+	}
+}

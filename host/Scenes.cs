@@ -1,0 +1,35 @@
+// The start: builds the game's scenes, as the Unity player loads them, from the project's prefabs
+// and scripts.
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public static void Build(string name)
+		{
+			Debug.Log("[host] scene " + name);
+			switch (name)
+			{
+				case "Update":
+					Place("Prefabs/UI/Update");
+					break;
+				case "Home":
+					new GameObject("Home").AddComponent<HomeController>();
+					new GameObject("LoginManager").AddComponent<LoginManager>();
+					new GameObject("PlatformManager").AddComponent<PlatformManager>();
+					break;
+				default:
+					Debug.LogError("[host] no scene " + name);
+					break;
+			}
+		}
+
+		static GameObject Place(string prefab)
+		{
+			GameObject go = (GameObject)Object.Instantiate(Resources.Load(prefab));
+			go.name = go.name.Replace("(Clone)", "");
+			return go;
+		}
+	}
+}
