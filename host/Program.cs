@@ -1,11 +1,13 @@
 // The start: does what the Unity player does for the built game. It sets the data folder, the
 // platform and the network, builds the scenes, runs frames and plays a timed script:
 //   Host.exe [--data DIR] [--platform Android|IPhonePlayer] [--network wifi|mobile|none] [--scene N|NAME]
-//            [--fast] [--seconds S] STEP...
+//            [--mode single|two] [--skins LEFT,RIGHT] [--fast] [--seconds S] STEP...
+// (--mode and --skins choose as the home screen's menu would)
 // where each STEP is TIME:ACTION, ACTION one of
 //   screen                         print each active object with its label text and sprite name
 //   key:NAME                       press a key (KeyCode name) for one frame
 //   click:PATH                     click the active button whose path ends with PATH
+//   tap:PATH                       tap the active object whose path ends with PATH (EasyTouch)
 //   send:OBJECT:METHOD[:ARG]       send a message (ARG an int, true/false or text) to an object by name
 //   network:wifi|mobile|none       change the network
 //   quit                           end the run
@@ -38,6 +40,12 @@ namespace Host
 					case "--platform": PlayerLoop.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]); break;
 					case "--network": PlayerLoop.reachability = Network(args[++i]); break;
 					case "--scene": int index; scene = int.TryParse(args[++i], out index) ? (object)index : args[i]; break;
+					case "--mode": GameAttribute.instance.currentMode = args[++i] == "two" ? GameAttribute.Mode.TwoPlayers : GameAttribute.Mode.Single; break;
+					case "--skins":
+						string[] skins = args[++i].Split(',');
+						GameAttribute.instance.leftId = int.Parse(skins[0]);
+						GameAttribute.instance.rightId = int.Parse(skins[skins.Length - 1]);
+						break;
 					case "--fast": fast = true; break;
 					case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
 					default:
@@ -91,6 +99,15 @@ namespace Host
 				case "key": PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
 				case "network": PlayerLoop.reachability = Network(parts[1]); break;
 				case "quit": PlayerLoop.quitRequested = true; break;
+				case "tap":
+					GameObject picked = PlayerLoop.Objects.LastOrDefault(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]));
+					if (picked == null)
+					{
+						Console.WriteLine("[host] nothing to tap at " + parts[1]);
+						return;
+					}
+					EasyTouch.Tap(picked);
+					break;
 				case "click":
 					UIButton button = PlayerLoop.Objects.Where(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]))
 						.Select(o => o.GetComponent<UIButton>()).LastOrDefault(b => b != null);

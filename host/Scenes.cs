@@ -19,6 +19,15 @@ namespace Host
 					new GameObject("LoginManager").AddComponent<LoginManager>();
 					new GameObject("PlatformManager").AddComponent<PlatformManager>();
 					break;
+				case "LoadScene":
+					Place("Prefabs/Game/LoadScene");
+					break;
+				case "Game":
+					Place("Prefabs/UI/UIRoot");
+					GameObject camera = Place("Prefabs/Game/MainCamera");
+					Place("Prefabs/Game/Pools");
+					Place("Prefabs/Game/GameManager").GetComponent<GameManager>().cameraFollow = camera.GetComponent<CameraFollow>();
+					break;
 				default:
 					Debug.LogError("[host] no scene " + name);
 					break;

@@ -13,6 +13,106 @@ public class GameAttribute
 	/// </summary>
 	public int tagBack = 1;
 
+	public enum Mode
+	{
+		Single,
+		TwoPlayers
+	}
+
+	/// <summary>
+	/// The mode and skins chosen on the home screen.
+	/// </summary>
+	public Mode currentMode = Mode.Single;
+	public int leftId = 101;
+	public int rightId = 102;
+
+	public bool isRewardScene;
+	public bool shouldSwipScene;
+	public bool bSwipedScene;
+	SceneType _currentScene = SceneType.tCity;
+
+	public bool isSinglePlay
+	{
+		get { return currentMode == Mode.Single; }
+	}
+
+	public SceneType CurrentScene
+	{
+		get { return _currentScene; }
+		set { _currentScene = value; }
+	}
+
+	public bool HasSingleTutorial
+	{
+		get { return PlayerPrefs.GetInt("HasSingleTutorial", 0) == 1; }
+		set { PlayerPrefs.SetInt("HasSingleTutorial", value ? 1 : 0); }
+	}
+
+	public bool HasTwoPlayersTutorial
+	{
+		get { return PlayerPrefs.GetInt("HasTwoPlayersTutorial", 0) == 1; }
+		set { PlayerPrefs.SetInt("HasTwoPlayersTutorial", value ? 1 : 0); }
+	}
+
+	public bool HasShakeTutorial
+	{
+		get { return PlayerPrefs.GetInt("HasShakeTutorial", 0) == 1; }
+		set { PlayerPrefs.SetInt("HasShakeTutorial", value ? 1 : 0); }
+	}
+
+	/// <summary>
+	/// How many of a normal item (a skin, or the level of a start-of-game item) the player holds.
+	/// </summary>
+	public int GetNormalValue(int itemId)
+	{
+		return PlayerPrefs.GetInt("Item_" + itemId, 0);
+	}
+
+	/// <summary>
+	/// A skin's bonus, in percent of the run's score or coins.
+	/// </summary>
+	public float GetEffectById(int itemId)
+	{
+		ItemNormal item = ItemManager.Instance.GetItemById(itemId) as ItemNormal;
+		return item == null ? 0 : item.effectValue;
+	}
+
+	public int GetHighScore(Mode mode)
+	{
+		return PlayerPrefs.GetInt("HighScore_" + mode, 0);
+	}
+
+	/// <summary>
+	/// Keeps the score if it beats the high score of the mode; true when it did.
+	/// </summary>
+	public bool UpdateHighScore(int score, Mode mode)
+	{
+		if (score <= GetHighScore(mode))
+		{
+			return false;
+		}
+		PlayerPrefs.SetInt("HighScore_" + mode, score);
+		return true;
+	}
+
+	/// <summary>
+	/// The stats screen's figure of the left runner's skin.
+	/// </summary>
+	public string GetLeftUIPlayerName()
+	{
+		return "Prefabs/UI/Player/UIPlayer_" + leftId;
+	}
+
+	public string GetRightUIPlayerName()
+	{
+		return "Prefabs/UI/Player/UIPlayer_" + rightId;
+	}
+
+	public static void SetGameSpeed(float speed)
+	{
+		Time.timeScale = speed;
+	}
+
 	static GameObject _loading = null;
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -35,6 +36,15 @@ public class ItemManager
 		{
 			ItemNormal item = new ItemNormal();
 			item.name = (string)data["name"];
+			if (data.Keys.Contains("effect"))
+			{
+				item.effect = (ItemEffectType)Enum.Parse(typeof(ItemEffectType), (string)data["effect"]);
+				item.effectValue = (int)data["effectValue"];
+			}
+			if (data.Keys.Contains("distances"))
+			{
+				item.distances = JsonMapper.ToObject<double[]>(data["distances"].ToJson());
+			}
 			Add(item, data);
 		}
 		foreach (JsonData data in table["charge"])
@@ -65,6 +75,12 @@ public class ItemManager
 	{
 		Item item;
 		return items.TryGetValue(id, out item) ? item : null;
+	}
+
+	public ItemEffectType GetItemEffectTypeById(int id)
+	{
+		ItemNormal item = GetItemById(id) as ItemNormal;
+		return item == null ? ItemEffectType.NONE : item.effect;
 	}
 
 	/// <summary>

@@ -133,7 +133,7 @@ public class PatternManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Coroutine. Reward and tRoom scenes load from Resources, tHutong from the level bundle. Any
+	/// Coroutine. Reward and tCity scenes load from Resources, tHutong from the level bundle. Any
 	/// other scene leaves the lists as they were.
 	/// </summary>
 	public IEnumerator Init(object lua)
@@ -156,7 +156,7 @@ public class PatternManager : MonoBehaviour
 			}
 		}
 
-		if(GameAttribute.instance.isRewardScene||GameAttribute.instance.CurrentScene == SceneType.tRoom)
+		if(GameAttribute.instance.isRewardScene||GameAttribute.instance.CurrentScene == SceneType.tCity)
 		{
 			PatternSource[] stupidArr = Resources.LoadAll<PatternSource>(rootPath+ "Stupid");
 			stupidList = new List<PatternSource> (stupidArr);

@@ -18,6 +18,20 @@ public static class Util
 		return Application.persistentDataPath + "/" + Const.ResDirectory + fileName;
 	}
 
+	public static string LocalAssetBundleURL(string bundleName)
+	{
+		return "file://" + LocalAssetBundlePath(bundleName);
+	}
+
+	/// <summary>
+	/// Frees what the last scene left behind.
+	/// </summary>
+	public static void ClearMemory()
+	{
+		Resources.UnloadUnusedAssets();
+		System.GC.Collect();
+	}
+
 	public static bool IsWifi
 	{
 		get { return Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork; }

@@ -31,3 +31,7 @@ public class UIProgressBar : MonoBehaviour
 {
 	public float value;
 }
+
+public class UIPanel : MonoBehaviour
+{
+}

@@ -27,7 +27,7 @@ public class WeiXinManager
 	}
 
 	/// <summary>Takes the texture to share; typed Object until the engine has Texture2D.</summary>
-	public void SendImage(Object image, RespResultHandler callback)
+	public void SendImage(Texture2D image, RespResultHandler callback)
 	{
 		Debug.Log("WeChat share to " + scene + ": image " + Size(image));
 		if (callback != null)
@@ -36,21 +36,9 @@ public class WeiXinManager
 		}
 	}
 
-	/// <summary>The raw RGB24 size of a texture with a width and height, else its name.</summary>
-	static string Size(Object image)
+	/// <summary>The raw RGB24 size of the image.</summary>
+	static string Size(Texture2D image)
 	{
-		if (image == null)
-		{
-			return "none";
-		}
-		System.Reflection.PropertyInfo width = image.GetType().GetProperty("width");
-		System.Reflection.PropertyInfo height = image.GetType().GetProperty("height");
-		if (width == null || height == null)
-		{
-			return image.name;
-		}
-		int w = (int)width.GetValue(image, null);
-		int h = (int)height.GetValue(image, null);
-		return w + "x" + h + ", " + w * h * 3 + " bytes";
+		return image == null ? "none" : image.width + "x" + image.height + ", " + image.width * image.height * 3 + " bytes";
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the iTween plug-in: each tween is an iTween component on the object it moves, run in
 // its Update over scaled game time. MoveTo, RotateBy and FadeTo with the keys the scripts pass; a new
 // tween of the same kind replaces a running one on the object; oncomplete is sent as a message when a
-// tween (or each loop of it) ends. The engine has no Renderer yet, so FadeTo tweens the component's
-// own alpha value.
+// tween (or each loop of it) ends. FadeTo fades the material colour of the renderers of the object and
+// its children.
 using System.Collections;
 using System.Linq;
 using UnityEngine;
@@ -22,9 +22,6 @@ public class iTween : MonoBehaviour
 		loop,
 		pingPong
 	}
-
-	/// <summary>What FadeTo tweens (a material's alpha in the plug-in).</summary>
-	public float alpha = 1;
 
 	string kind;
 	Hashtable args;
@@ -139,7 +136,8 @@ public class iTween : MonoBehaviour
 		}
 		else
 		{
-			alphaFrom = alpha;
+			Renderer first = GetComponentsInChildren<Renderer>().FirstOrDefault();
+			alphaFrom = first == null ? 1 : first.material.color.a;
 		}
 	}
 
@@ -200,7 +198,11 @@ public class iTween : MonoBehaviour
 		}
 		else
 		{
-			alpha = alphaFrom + (Axis("alpha", alphaFrom) - alphaFrom) * t;
+			foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
+			{
+				Color color = renderer.material.color;
+				renderer.material.color = new Color(color.r, color.g, color.b, alphaFrom + (Axis("alpha", alphaFrom) - alphaFrom) * t);
+			}
 		}
 	}
 

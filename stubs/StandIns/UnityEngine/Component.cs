@@ -21,6 +21,16 @@ namespace UnityEngine
 			set { gameObject.name = value; }
 		}
 
+		public Collider collider
+		{
+			get { return gameObject.GetComponent<Collider>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return gameObject.GetComponent<Renderer>(); }
+		}
+
 		public string tag
 		{
 			get { return gameObject.tag; }

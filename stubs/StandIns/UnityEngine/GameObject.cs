@@ -55,6 +55,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>An active object of the scene by name.</summary>
+		public static GameObject Find(string name)
+		{
+			return PlayerLoop.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+		}
+
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));

@@ -85,6 +85,7 @@ namespace UnityEngine
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
+				Physics.Step(objects.Where(o => !o.destroyed).ToArray());
 				Resume(r => r.wait is WaitForFixedUpdate);
 			}
 			Broadcast("Update");

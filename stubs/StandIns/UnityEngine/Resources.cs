@@ -48,6 +48,11 @@ namespace UnityEngine
 				.Select(f => LoadFile(f, typeof(T)) as T).Where(o => o != null).ToArray();
 		}
 
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation { isDone = true };
+		}
+
 		static Object LoadFile(string file, Type type)
 		{
 			string key = file + ":" + (type == typeof(TextAsset));
