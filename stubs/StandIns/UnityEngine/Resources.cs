@@ -45,7 +45,13 @@ namespace UnityEngine
 		{
 			string dir = Path.Combine(Folder, path);
 			return !Directory.Exists(dir) ? new T[0] : Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f)
-				.Select(f => LoadFile(f, typeof(T)) as T).Where(o => o != null).ToArray();
+				.Select(f => AsType(LoadFile(f, typeof(T)), typeof(T)) as T).Where(o => o != null).ToArray();
+		}
+
+		/// <summary>A prefab asked for as one of its components gives that component, as in Unity.</summary>
+		internal static Object AsType(Object asset, Type type)
+		{
+			return asset is GameObject && typeof(Component).IsAssignableFrom(type) ? ((GameObject)asset).GetComponent(type) : asset;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
