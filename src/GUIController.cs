@@ -86,26 +86,34 @@ public class GUIController : MonoBehaviour
 		GameManager.instance.UseOpeningSprint();
 	}
 
+	/// <summary>
+	/// The run is on screen: the HUD shows, and the back key (or the app's pause) pauses the run.
+	/// </summary>
 	public void StartGameUI()
 	{
 		Close(ref startPanel);
 		NGUITools.SetActive(hud, true);
+		GameAttribute.instance.tagBack = 2;
 	}
 
+	/// <summary>
+	/// The run's totals so far (earlier scenes of the run included) and the distance shown.
+	/// </summary>
 	public void UpdateLeftPlayerInfo()
 	{
-		ShowPlayer("Left", GameManager.instance.GetLeftPlayer());
+		ShowPlayer("Left", GameStateManager.LeftTotalScore, GameStateManager.LeftTotalCoin, GameManager.instance.GetLeftPlayer());
+		Label("Distance").text = (int)GameStateManager.TotalDistance + "M";
 	}
 
 	public void UpdateRightPlayerInfo()
 	{
-		ShowPlayer("Right", GameManager.instance.GetRightPlayer());
+		ShowPlayer("Right", GameStateManager.RightTotalScore, GameStateManager.RightTotalCoin, GameManager.instance.GetRightPlayer());
 	}
 
-	void ShowPlayer(string side, PlayerController player)
+	void ShowPlayer(string side, int score, int coin, PlayerController player)
 	{
-		Label(side + "/Score").text = player.Score.ToString();
-		Label(side + "/Coin").text = player.Coin.ToString();
+		Label(side + "/Score").text = score.ToString();
+		Label(side + "/Coin").text = coin.ToString();
 		Label(side + "/Life").text = player.life.ToString();
 	}
 
