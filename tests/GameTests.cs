@@ -215,10 +215,12 @@ namespace Tests
 				PlayerLoop.PressKey(KeyCode.J);
 				scene.Frames(10);
 				Assert.Equal(1f, scene.Find("HUD(Clone)").transform.Find("Reward").GetComponent<UIProgressBar>().value);
+				float inReward = GameStateManager.TotalDistance;
 				scene.RunUntil(() => !GameAttribute.instance.isRewardScene && scene.Left != null);
 				Assert.Equal(SceneType.tCity, RunnerSystem.instance.curSceneType);
 				Assert.Equal(2, scene.Left.life);
-				Assert.True(GameStateManager.TotalDistance > 150);
+				Assert.True(GameStateManager.TotalDistance >= inReward);
+				Assert.True(GameStateManager.LeftTotalCoin - scene.Left.Coin >= 200);
 			}
 		}
 
@@ -243,7 +245,7 @@ namespace Tests
 		[Fact]
 		public void PauseShowsThePanelAndResumeCountsDown()
 		{
-			using (GameScene scene = new GameScene().Start())
+			using (GameScene scene = new GameScene().Start().ClearLane())
 			{
 				scene.Frames(30);
 				scene.Game.SendMessage("OnApplicationPause", true);
