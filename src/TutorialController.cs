@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The first run's tutorial: its gesture hints stay until the runner has run the tutorial pattern,
-/// which marks the mode's tutorial done.
+/// which marks the mode's tutorial done and gives back input and full speed.
 /// </summary>
 public class TutorialController : MonoBehaviour
 {
@@ -42,6 +42,7 @@ public class TutorialController : MonoBehaviour
 				GameAttribute.instance.HasTwoPlayersTutorial = true;
 			}
 			GameManager.instance.SetInputEnable(true);
+			GameManager.instance.SetGameSpeed(1);
 			Destroy(gameObject);
 		}
 	}

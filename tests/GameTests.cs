@@ -133,6 +133,15 @@ namespace Tests
 				scene.Game.Resume();
 				scene.Frames(100);
 
+				Transform moto = scene.Place("ObstaclePool", "O_Moto", 0, 15);
+				Transform deng = scene.Place("ObstaclePool", "O_Deng", 1.6f, 30);
+				Texture first = deng.GetComponent<Renderer>().sharedMaterial.mainTexture;
+				scene.Frames(25);
+				Assert.InRange(moto.position.x, 0.5f, 1.6f);
+				Assert.Equal(180, moto.Find("Body").eulerAngles.y, 0);
+				Assert.NotEqual(first, deng.GetComponent<Renderer>().sharedMaterial.mainTexture);
+				scene.Frames(75);
+
 				scene.Place("ObstaclePool", "O_Lanzi", 0, 3);
 				scene.Frames(20);
 				Assert.Equal(2, player.life);
@@ -167,6 +176,12 @@ namespace Tests
 				Assert.Equal(new[] { "Phase1", "Phase2", "Phase3" }, trap.GetComponent<Animator>().triggers);
 				Assert.Equal(1f, Time.timeScale);
 				Assert.Equal(1, scene.Game.numOfLiandian);
+
+				Transform touching = scene.Place("ObstaclePool", "O_Liandian", 0, 15);
+				scene.Frames(25);
+				Assert.Equal(0.2f, Time.timeScale);
+				scene.RunUntil(() => Time.timeScale == 1);
+				Assert.Equal(2, scene.Left.life);
 			}
 		}
 
