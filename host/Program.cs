@@ -3,7 +3,7 @@
 //   Host.exe [--data DIR] [--platform Android|IPhonePlayer] [--network wifi|mobile|none] [--scene N|NAME]
 //            [--mode single|two] [--skins LEFT,RIGHT] [--fast] [--seconds S] STEP...
 // (--mode and --skins choose as the home screen's menu would)
-// where each STEP is TIME:ACTION, ACTION one of
+// where each STEP is TIME:ACTION (TIME in seconds of the player's unscaled clock), ACTION one of
 //   screen                         print each active object with its label text and sprite name
 //   key:NAME                       press a key (KeyCode name) for one frame
 //   click:PATH                     click the active button whose path ends with PATH
@@ -58,9 +58,9 @@ namespace Host
 			PlayerLoop.sceneBuilder = Scenes.Build;
 			PlayerLoop.LoadLevelNow(scene);
 			DateTime start = DateTime.Now;
-			while (!PlayerLoop.quitRequested && Time.time < seconds)
+			while (!PlayerLoop.quitRequested && Time.realtimeSinceStartup < seconds)
 			{
-				while (steps.Count > 0 && steps[0].Key <= Time.time)
+				while (steps.Count > 0 && steps[0].Key <= Time.realtimeSinceStartup)
 				{
 					Run(steps[0].Value);
 					steps.RemoveAt(0);
@@ -79,7 +79,7 @@ namespace Host
 					Thread.Sleep(1);
 				}
 			}
-			Console.WriteLine("[host] end at " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s");
+			Console.WriteLine("[host] end at " + Time.realtimeSinceStartup.ToString("F1", CultureInfo.InvariantCulture) + " s");
 			return 0;
 		}
 
@@ -92,7 +92,7 @@ namespace Host
 		static void Run(string step)
 		{
 			string[] parts = step.Split(new[] { ':' }, 4);
-			Console.WriteLine("[host] " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s: " + step);
+			Console.WriteLine("[host] " + Time.realtimeSinceStartup.ToString("F1", CultureInfo.InvariantCulture) + " s: " + step);
 			switch (parts[0])
 			{
 				case "screen": PrintScreen(); break;
