@@ -116,7 +116,7 @@ namespace Host
 						Console.WriteLine("[host] no button " + parts[1]);
 						return;
 					}
-					button.SendMessage("OnClick");
+					button.gameObject.SendMessage("OnClick");
 					break;
 				case "send":
 					GameObject target = PlayerLoop.Objects.LastOrDefault(o => o.name == parts[1]);

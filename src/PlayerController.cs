@@ -14,7 +14,7 @@ public class PlayerController : MonoBehaviour
 		Right
 	}
 
-	public const float LaneWidth = 1.6f;
+	const float LaneWidth = 1.6f;
 	const float RollTime = 1f;
 	const float HurtAgelessTime = 2f;
 

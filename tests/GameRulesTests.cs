@@ -61,7 +61,7 @@ namespace Tests
 				List<Transform> online = (List<Transform>)typeof(RunnerSystem).GetField("_onlineObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(runner);
 				online.AddRange(new[] { near, far, backdrop });
 				runner.UpdateCurPos(scene.Left.transform.position.z);
-				runner.SendMessage("Despawn");
+				runner.gameObject.SendMessage("Despawn");
 				Assert.True(near.gameObject.activeInHierarchy);
 				Assert.False(far.gameObject.activeInHierarchy);
 				Assert.True(backdrop.gameObject.activeInHierarchy);

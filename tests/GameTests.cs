@@ -138,7 +138,7 @@ namespace Tests
 				Texture first = deng.GetComponent<Renderer>().sharedMaterial.mainTexture;
 				scene.Frames(25);
 				Assert.InRange(moto.position.x, 0.5f, 1.6f);
-				Assert.Equal(180, moto.Find("Body").eulerAngles.y, 0);
+				Assert.Equal(180, moto.Find("Body").rotation.eulerAngles.y, 0);
 				Assert.NotEqual(first, deng.GetComponent<Renderer>().sharedMaterial.mainTexture);
 				scene.Frames(75);
 
@@ -263,7 +263,7 @@ namespace Tests
 			using (GameScene scene = new GameScene().Start().ClearLane())
 			{
 				scene.Frames(30);
-				scene.Game.SendMessage("OnApplicationPause", true);
+				scene.Game.gameObject.SendMessage("OnApplicationPause", true);
 				float z = scene.Left.transform.position.z;
 				scene.Frames(30);
 				Assert.Equal(z, scene.Left.transform.position.z);
@@ -274,7 +274,7 @@ namespace Tests
 				scene.Frames(65);
 				Assert.False(scene.Game.isPause);
 				Assert.Null(scene.Find("CountDown"));
-				scene.Game.SendMessage("OnApplicationPause", true);
+				scene.Game.gameObject.SendMessage("OnApplicationPause", true);
 				scene.Click("PauseUI(Clone)", "Quit");
 				scene.Frames(1);
 				Assert.Equal("Home", PlayerLoop.loadedLevelName);

@@ -57,10 +57,6 @@ namespace UnityEngine
 			return gameObject.GetComponentsInChildren<T>();
 		}
 
-		public void SendMessage(string methodName, object value = null)
-		{
-			gameObject.SendMessage(methodName, value);
-		}
 	}
 
 	public class Behaviour : Component

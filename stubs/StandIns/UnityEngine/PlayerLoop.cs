@@ -107,8 +107,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends a message to every started, enabled behaviour of every active object (and to the
-		/// components of an object given).</summary>
+		/// <summary>Sends a message to every started, enabled behaviour of every active object.</summary>
 		public static void Broadcast(string message, object value = null)
 		{
 			foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
