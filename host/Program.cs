@@ -100,7 +100,7 @@ namespace Host
 				case "network": PlayerLoop.reachability = Network(parts[1]); break;
 				case "quit": PlayerLoop.quitRequested = true; break;
 				case "tap":
-					GameObject picked = PlayerLoop.Objects.LastOrDefault(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]));
+					GameObject picked = Pick(parts[1], o => true);
 					if (picked == null)
 					{
 						Console.WriteLine("[host] nothing to tap at " + parts[1]);
@@ -109,14 +109,22 @@ namespace Host
 					EasyTouch.Tap(picked);
 					break;
 				case "click":
-					UIButton button = PlayerLoop.Objects.Where(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]))
-						.Select(o => o.GetComponent<UIButton>()).LastOrDefault(b => b != null);
+					GameObject button = Pick(parts[1], o => o.GetComponent<UIButton>() != null || o.GetComponent<UIToggle>() != null);
 					if (button == null)
 					{
 						Console.WriteLine("[host] no button " + parts[1]);
 						return;
 					}
-					button.gameObject.SendMessage("OnClick");
+					button.SendMessage("OnClick");
+					break;
+				case "type":
+					GameObject input = Pick(parts[1], o => o.GetComponent<UIInput>() != null);
+					if (input == null)
+					{
+						Console.WriteLine("[host] no input " + parts[1]);
+						return;
+					}
+					input.GetComponent<UIInput>().value = string.Join(":", parts, 2, parts.Length - 2);
 					break;
 				case "send":
 					GameObject target = PlayerLoop.Objects.LastOrDefault(o => o.name == parts[1]);
@@ -129,6 +137,18 @@ namespace Host
 					break;
 				default: Console.WriteLine("[host] unknown step " + step); break;
 			}
+		}
+
+		/// <summary>
+		/// The last active object of the kind whose path ends with path, or with "PATH#N" the Nth (from 0).
+		/// </summary>
+		static GameObject Pick(string path, Func<GameObject, bool> kind)
+		{
+			int hash = path.LastIndexOf('#');
+			string end = hash < 0 ? path : path.Substring(0, hash);
+			GameObject[] found = PlayerLoop.Objects.Where(o => o.activeInHierarchy && kind(o) && Path(o).EndsWith(end)).ToArray();
+			int index = hash < 0 ? found.Length - 1 : int.Parse(path.Substring(hash + 1));
+			return index >= 0 && index < found.Length ? found[index] : null;
 		}
 
 		static object Argument(string text)
@@ -172,7 +192,11 @@ namespace Host
 			}
 			if (go.GetComponent<UIButton>() != null)
 			{
-				line.Append(" (button)");
+				line.Append(go.GetComponent<UIButton>().isEnabled ? " (button)" : " (button, disabled)");
+			}
+			if (go.GetComponent<UIToggle>() != null)
+			{
+				line.Append(go.GetComponent<UIToggle>().value ? " [x]" : " [ ]");
 			}
 			if (web != null)
 			{

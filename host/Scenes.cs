@@ -15,7 +15,7 @@ namespace Host
 					Place("Prefabs/UI/Update");
 					break;
 				case "Home":
-					new GameObject("Home").AddComponent<HomeController>();
+					Place("Prefabs/UI/Home");
 					new GameObject("LoginManager").AddComponent<LoginManager>();
 					new GameObject("PlatformManager").AddComponent<PlatformManager>();
 					break;

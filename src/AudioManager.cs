@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The run's music and sounds, each on an AudioSource of this object.
+/// The music and sounds of the home screen and the run, each on an AudioSource of this object; they
+/// start as the settings left them.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -16,6 +17,8 @@ public class AudioManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		isMusicEnable = UISettingContainer_0.CheckMusic();
+		isSoundEnable = UISettingContainer_0.CheckSound();
 		music = gameObject.AddComponent<AudioSource>();
 		sound = gameObject.AddComponent<AudioSource>();
 	}
@@ -43,6 +46,18 @@ public class AudioManager : MonoBehaviour
 	public void StopMusic()
 	{
 		music.Stop();
+	}
+
+	public void ToggleMusic(bool on)
+	{
+		if (on)
+		{
+			StartMusic();
+		}
+		else
+		{
+			StopMusic();
+		}
 	}
 
 	public void PlaySound(string name, float volume, int priority, bool loop)

@@ -12,6 +12,10 @@ public static class Config
 	public static bool hasCheckedUpdate = false;
 	public static bool hasPopupWindowLoginRewardShowed = false;
 	public static bool isNeedShowAD = true;
+	/// <summary>
+	/// Whether the activity popup shows its gift-code tab; the activity list says.
+	/// </summary>
+	public static bool isNeedShowActivityCode = true;
 
 	/// <summary>
 	/// PlayerPrefs key of the resource pack version unpacked last.
@@ -40,5 +44,37 @@ public static class Config
 	public static void ResetActivty()
 	{
 		PlayerPrefs.DeleteKey("LoginFirstDay");
+	}
+
+	/// <summary>
+	/// True until the activity's free gift bag has been claimed on this device.
+	/// </summary>
+	public static bool HasNotGetFreeBag()
+	{
+		return PlayerPrefs.GetInt(FreeBagKey, 0) == 0;
+	}
+
+	public static void CloseFreeBag()
+	{
+		PlayerPrefs.SetInt(FreeBagKey, 1);
+		PlayerPrefs.Save();
+	}
+
+	static string FreeBagKey
+	{
+		get { return "FreeBag_" + ItemManager.Instance.activity.freeGiftBag.id; }
+	}
+
+	/// <summary>
+	/// True until a pack has been bought once.
+	/// </summary>
+	public static bool IsFirstCharge(int itemId)
+	{
+		return PlayerPrefs.GetInt("Charged_" + itemId, 0) == 0;
+	}
+
+	public static void CloseFirstCharge(int itemId)
+	{
+		PlayerPrefs.SetInt("Charged_" + itemId, 1);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -140,11 +141,25 @@ public class GameAttribute
 	}
 
 	/// <summary>
-	/// Credits a bought currency pack.
+	/// Credits a bought pack, with the percentages of its first-charge gift (on its first purchase) and
+	/// of its charge gift added, and takes the first-charge badge off its shop cell.
 	/// </summary>
 	public void AddChargeValueByItemCharge(ItemCharge item)
 	{
-		ChangeChargeValue(item.type, item.Value());
+		int percent = 0;
+		Gift gift = ItemManager.Instance.GetGiftFirstById(item.id);
+		if (gift != null && Config.IsFirstCharge(item.id))
+		{
+			percent += gift.Count();
+		}
+		gift = ItemManager.Instance.GetGiftChargeById(item.id);
+		if (gift != null)
+		{
+			percent += gift.Count();
+		}
+		Config.CloseFirstCharge(item.id);
+		ChangeChargeValue(item.type, item.Value() * (100 + percent) / 100);
+		UIShopCellChargeController.OnBuySuccess(item);
 	}
 
 	/// <summary>
@@ -160,6 +175,16 @@ public class GameAttribute
 		alert.closeEventDelegate = close;
 		NGUITools.SetActive(alert.closeLabel.gameObject, showCloseLabel);
 		NGUITools.SetActive(alert.closeLabel.transform.parent.gameObject, !hideClose);
+	}
+
+	/// <summary>
+	/// Opens the gift alert: one row a gift; confirm runs when it is confirmed, not when it is closed.
+	/// </summary>
+	public static void ShowAlertGift(List<Gift> list, EventDelegate confirm = null)
+	{
+		UIAlertGiftController alert = Popup("Prefabs/UI/AlertGift").GetComponent<UIAlertGiftController>();
+		alert.SetData(list);
+		alert.confirmEventDelegate = confirm;
 	}
 
 	public static void ShowLoading()

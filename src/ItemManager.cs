@@ -26,7 +26,9 @@ public class ItemManager
 	Dictionary<int, Item> items = new Dictionary<int, Item>();
 	public List<ItemCharge> listRMB = new List<ItemCharge>();
 	public List<ItemCharge> listEcoin = new List<ItemCharge>();
+	public List<ItemCharge> listVigour = new List<ItemCharge>();
 	public GiftBag loginReward = new GiftBag();
+	public Activity activity = new Activity();
 
 	ItemManager()
 	{
@@ -50,6 +52,8 @@ public class ItemManager
 		{
 			ItemCharge item = new ItemCharge();
 			item.value = (int)data["value"];
+			item.price = (int)data["price"];
+			item.costType = (int)data["costType"];
 			Add(item, data);
 			if (item.type == ItemType.RMB)
 			{
@@ -58,6 +62,10 @@ public class ItemManager
 			else if (item.type == ItemType.E_COIN)
 			{
 				listEcoin.Add(item);
+			}
+			else
+			{
+				listVigour.Add(item);
 			}
 		}
 		ParseActivity((Resources.Load("Data/Activity", typeof(TextAsset)) as TextAsset).text);
@@ -93,8 +101,40 @@ public class ItemManager
 
 	public void ParseActivity(string json)
 	{
-		JsonData data = JsonMapper.ToObject(json);
-		loginReward = JsonMapper.ToObject<GiftBag>(data["loginReward"].ToJson());
+		activity = JsonMapper.ToObject<Activity>(json);
+		loginReward = activity.loginReward;
+		Config.isNeedShowActivityCode = activity.showActivityCode;
+	}
+
+	public bool IsFreeGiftAlive()
+	{
+		return activity.freeGiftBag.IsAlive();
+	}
+
+	public bool IsGiftAlive()
+	{
+		return activity.giftBag.IsAlive();
+	}
+
+	public bool IsGiftListAlive()
+	{
+		return activity.listGiftBag.Exists(bag => bag.IsAlive());
+	}
+
+	/// <summary>
+	/// The first-charge gift of a pack: its count is the percentage added to the pack's first purchase.
+	/// </summary>
+	public Gift GetGiftFirstById(int id)
+	{
+		return activity.firstCharge.Find(gift => gift.id == id);
+	}
+
+	/// <summary>
+	/// The charge gift of a pack: its count is the percentage added to each purchase.
+	/// </summary>
+	public Gift GetGiftChargeById(int id)
+	{
+		return activity.charge.Find(gift => gift.id == id);
 	}
 
 	/// <summary>

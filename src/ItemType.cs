@@ -3,6 +3,7 @@ public enum ItemType
 	NULL,
 	RMB,
 	E_COIN,
+	VIGOUR,
 	MALE,
 	FEMALE,
 	CHARACTER,

@@ -19,6 +19,12 @@ namespace Servers
 		public string deviceId;
 		public long userId;
 		public string token;
+		// The name on the rankings, the os it was saved from, the score of each mode ("1" single,
+		// "2" two players) and the gift codes redeemed.
+		public string name;
+		public byte os;
+		public Dictionary<string, double> scores = new Dictionary<string, double>();
+		public List<string> usedCodes = new List<string>();
 	}
 
 	public class Settings
@@ -34,6 +40,8 @@ namespace Servers
 		private Handlers loginHandlers = new Handlers();
 		private Handlers gameHandlers = new Handlers();
 		private List<User> users = new List<User>();
+		// The users whose token a Challenge has checked since the stand-in started.
+		private HashSet<long> sessions = new HashSet<long>();
 
 		private ServerStandIn()
 		{
@@ -42,6 +50,9 @@ namespace Servers
 				loginHandlers[type] = Login;
 			}
 			gameHandlers[1000] = Challenge;
+			gameHandlers[1001] = SaveRole;
+			gameHandlers[1003] = ActivityCodeVerify;
+			gameHandlers[1004] = GetRank;
 		}
 
 		private Response Message(Request request, Handlers handlers)
@@ -95,7 +106,15 @@ namespace Servers
 			Challenge challenge = new Challenge();
 			challenge.Deserialize(input);
 			User user = FindUser(challenge.userId);
-			return new ChallengeRe { retcode = (short)(user != null && user.token == challenge.token ? 0 : 1) };
+			if (user == null || user.token != challenge.token)
+			{
+				return new ChallengeRe { retcode = 1 };
+			}
+			lock (sessions)
+			{
+				sessions.Add(user.userId);
+			}
+			return new ChallengeRe { retcode = 0 };
 		}
 
 		private Settings ReadSettings()

@@ -34,4 +34,8 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
+	/// <summary>The clipped area: centre x and y, width and height.</summary>
+	public Vector4 baseClipRegion;
+	/// <summary>How far the content is scrolled.</summary>
+	public Vector2 clipOffset;
 }

@@ -22,6 +22,12 @@ public class UniWebView : MonoBehaviour
 		showSpinner = show;
 	}
 
+	public void Load(string url)
+	{
+		this.url = url;
+		Load();
+	}
+
 	public void Load()
 	{
 		StartCoroutine(LoadPage());

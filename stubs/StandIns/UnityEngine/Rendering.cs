@@ -18,6 +18,8 @@ namespace UnityEngine
 			this.b = b;
 			this.a = a;
 		}
+
+		public static Color white { get { return new Color(1, 1, 1); } }
 	}
 
 	public struct Rect
