@@ -89,7 +89,10 @@ namespace Host
 				: name == "mobile" ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.NotReachable;
 		}
 
-		static void Run(string step)
+		/// <summary>
+		/// Plays one step of the script (also for tests, as a player would).
+		/// </summary>
+		public static void Run(string step)
 		{
 			string[] parts = step.Split(new[] { ':' }, 4);
 			Console.WriteLine("[host] " + Time.realtimeSinceStartup.ToString("F1", CultureInfo.InvariantCulture) + " s: " + step);
@@ -142,7 +145,7 @@ namespace Host
 		/// <summary>
 		/// The last active object of the kind whose path ends with path, or with "PATH#N" the Nth (from 0).
 		/// </summary>
-		static GameObject Pick(string path, Func<GameObject, bool> kind)
+		public static GameObject Pick(string path, Func<GameObject, bool> kind)
 		{
 			int hash = path.LastIndexOf('#');
 			string end = hash < 0 ? path : path.Substring(0, hash);

@@ -305,6 +305,11 @@ namespace Tests
 				Assert.Contains("WeChat share to WXSceneTimeline", scene.log.ToString());
 				Assert.Contains("Share result 0", scene.log.ToString());
 
+				scene.Click("StatsUI_Single(Clone)", "ShopVigour");
+				scene.Frames(2);
+				Assert.True(scene.Find("Vigour").GetComponent<UIToggle>().value);
+				Assert.Equal(3, scene.Find("Grid_5").transform.childCount);
+
 				scene.Click("StatsUI_Single(Clone)", "Retry");
 				scene.RunUntil(() => scene.Find("StartUI(Clone)") != null);
 				Assert.Equal(0, GameStateManager.LeftTotalCoin);

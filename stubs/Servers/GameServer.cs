@@ -77,7 +77,7 @@ namespace Servers
 		}
 
 		// A code gives its gifts once a user: 12 unknown, 13 already used, 14 past its end date; 7 for an
-		// unknown user, 8 for one whose token no Challenge has checked.
+		// unknown user, 8 when no Challenge has checked the token of the user's last log-in.
 		private Protocol ActivityCodeVerify(BinaryInputStream input)
 		{
 			ActivityCodeVerify verify = new ActivityCodeVerify();
@@ -89,7 +89,8 @@ namespace Servers
 			}
 			lock (sessions)
 			{
-				if (!sessions.Contains(user.userId))
+				string token;
+				if (!sessions.TryGetValue(user.userId, out token) || token != user.token)
 				{
 					return new ActivityCodeVerifyRe { retcode = 8 };
 				}

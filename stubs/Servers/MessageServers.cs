@@ -40,8 +40,8 @@ namespace Servers
 		private Handlers loginHandlers = new Handlers();
 		private Handlers gameHandlers = new Handlers();
 		private List<User> users = new List<User>();
-		// The users whose token a Challenge has checked since the stand-in started.
-		private HashSet<long> sessions = new HashSet<long>();
+		// The token a Challenge has checked last, by user id.
+		private Dictionary<long, string> sessions = new Dictionary<long, string>();
 
 		private ServerStandIn()
 		{
@@ -88,6 +88,12 @@ namespace Servers
 				return new LoginRe { retcode = 1 };
 			}
 			User user = FindUser(login.deviceId);
+			lock (users)
+			{
+				// Each log-in has a token of its own.
+				user.token = Guid.NewGuid().ToString("N");
+				SaveUsers();
+			}
 			string self = "http://127.0.0.1:" + Port;
 			LoginRe re = new LoginRe { retcode = 0, userId = user.userId, token = user.token, saveRolePeriod = 60, enableGameServer = 1 };
 			re.gameserver = self + "/gameserver/";
@@ -112,7 +118,7 @@ namespace Servers
 			}
 			lock (sessions)
 			{
-				sessions.Add(user.userId);
+				sessions[user.userId] = user.token;
 			}
 			return new ChallengeRe { retcode = 0 };
 		}
@@ -131,7 +137,7 @@ namespace Servers
 				User user = users.Find(u => u.deviceId == deviceId);
 				if (user == null)
 				{
-					user = new User { deviceId = deviceId, userId = users.Count + 1, token = Guid.NewGuid().ToString("N") };
+					user = new User { deviceId = deviceId, userId = users.Count + 1 };
 					users.Add(user);
 					SaveUsers();
 				}
