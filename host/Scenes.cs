@@ -28,6 +28,9 @@ namespace Host
 					Place("Prefabs/Game/Pools");
 					Place("Prefabs/Game/GameManager").GetComponent<GameManager>().cameraFollow = camera.GetComponent<CameraFollow>();
 					break;
+				case "Tests":
+					Place("Prefabs/Tests/Tests");
+					break;
 				default:
 					Debug.LogError("[host] no scene " + name);
 					break;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity 4 engine: an asset bundle, here a zip of the bundle's files (prefabs in the
-// JSON prefab format, text assets), loaded by name without extension.
+// JSON prefab format, text assets), loaded by name without extension (a prefab first) or by file name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		string FileOf(string name)
 		{
-			return files.Keys.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || f == name);
+			return files.Keys.Where(f => Path.GetFileNameWithoutExtension(f) == name || f == name).OrderBy(f => Path.GetExtension(f) == ".prefab" ? 0 : 1).FirstOrDefault();
 		}
 
 		public bool Contains(string name)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity 4 engine: a camera that maps world points to the screen.
+// Stand-in for the Unity 4 engine: a camera that maps world points to the screen. Nothing is
+// rendered, so the current camera is the first enabled one, as when one camera draws the scene.
 using System.Linq;
 
 namespace UnityEngine
@@ -11,11 +12,18 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get
-			{
-				return PlayerLoop.Objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
-					.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-			}
+			get { return Enabled("MainCamera"); }
+		}
+
+		public static Camera current
+		{
+			get { return Enabled(null); }
+		}
+
+		static Camera Enabled(string tag)
+		{
+			return PlayerLoop.Objects.Where(o => o.activeInHierarchy && (tag == null || o.tag == tag))
+				.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)

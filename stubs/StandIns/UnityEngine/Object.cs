@@ -79,6 +79,19 @@ namespace UnityEngine
 			PlayerLoop.Destroy(obj, true);
 		}
 
+		/// <summary>The first component of that type on an active object of the scene.</summary>
+		public static Object FindObjectOfType(System.Type type)
+		{
+			foreach (GameObject go in PlayerLoop.Objects)
+			{
+				if (go.activeInHierarchy && go.GetComponent(type) != null)
+				{
+					return go.GetComponent(type);
+				}
+			}
+			return null;
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component ? ((Component)target).gameObject : (GameObject)target;

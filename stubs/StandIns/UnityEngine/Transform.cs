@@ -59,6 +59,11 @@ namespace UnityEngine
 			return found;
 		}
 
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
+
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
@@ -74,6 +79,12 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
 			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
