@@ -10,6 +10,7 @@
 //   tap:PATH                       tap the active object whose path ends with PATH (EasyTouch)
 //   send:OBJECT:METHOD[:ARG]       send a message (ARG an int, true/false or text) to an object by name
 //   network:wifi|mobile|none       change the network
+//   gyro:X,Y,Z                     turn the device to this attitude (Euler angles); it has a gyroscope from then on
 //   quit                           end the run
 using System;
 using System.Collections.Generic;
@@ -98,6 +99,10 @@ namespace Host
 				case "screen": PrintScreen(); break;
 				case "key": PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
 				case "network": PlayerLoop.reachability = Network(parts[1]); break;
+				case "gyro":
+					float[] angles = parts[1].Split(',').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+					PlayerLoop.gyroAttitude = Quaternion.Euler(angles[0], angles[1], angles[2]);
+					break;
 				case "quit": PlayerLoop.quitRequested = true; break;
 				case "tap":
 					GameObject picked = PlayerLoop.Objects.LastOrDefault(o => o.activeInHierarchy && Path(o).EndsWith(parts[1]));
@@ -148,6 +153,10 @@ namespace Host
 			foreach (GameObject root in PlayerLoop.Objects.Where(o => o.transform.parent == null && o.activeInHierarchy))
 			{
 				Print(root, 1);
+			}
+			foreach (string box in PlayerLoop.guiBoxes)
+			{
+				Console.WriteLine("  " + box);
 			}
 		}
 

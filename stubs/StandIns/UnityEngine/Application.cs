@@ -60,10 +60,22 @@ namespace UnityEngine
 	{
 		public static int width = 960;
 		public static int height = 640;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public enum ScreenOrientation
+	{
+		Portrait = 1,
+		LandscapeLeft = 3
 	}
 
 	public static class SystemInfo
 	{
+		public static bool supportsGyroscope
+		{
+			get { return PlayerLoop.gyroAttitude.HasValue; }
+		}
+
 		/// <summary>A stable id of this device, kept in the data folder.</summary>
 		public static string deviceUniqueIdentifier
 		{

@@ -29,6 +29,10 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static float frameTime = 1 / 30f;
+		/// <summary>The device's attitude, set by the host: the device has a gyroscope once it has one.</summary>
+		public static Quaternion? gyroAttitude;
+		/// <summary>The boxes OnGUI drew in the last frame, for the host's screen.</summary>
+		public static readonly List<string> guiBoxes = new List<string>();
 
 		/// <summary>Every live object of the scene, in creation order.</summary>
 		public static IEnumerable<GameObject> Objects
@@ -92,6 +96,8 @@ namespace UnityEngine
 			Resume(r => r.Ready());
 			RunInvocations();
 			Broadcast("LateUpdate");
+			guiBoxes.Clear();
+			Broadcast("OnGUI");
 			Resume(r => r.wait is WaitForEndOfFrame);
 			Input.pressed.Clear();
 			foreach (Object obj in destroyQueue.ToArray())
@@ -409,6 +415,9 @@ namespace UnityEngine
 			posted.Clear();
 			pendingLevel = null;
 			quitRequested = false;
+			gyroAttitude = null;
+			Input.gyro.enabled = false;
+			guiBoxes.Clear();
 			PlayerPrefs.Reload();
 			Time.Reset();
 		}
