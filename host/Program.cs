@@ -9,6 +9,7 @@
 //   click:PATH                     click the active button whose path ends with PATH
 //   tap:PATH                       tap the active object whose path ends with PATH (EasyTouch)
 //   send:OBJECT:METHOD[:ARG]       send a message (ARG an int, true/false or text) to an object by name
+//   menu:OBJECT:ITEM               run the item of the object's context menu, as the editor does
 //   network:wifi|mobile|none       change the network
 //   gyro:X,Y,Z                     turn the device to this attitude (Euler angles); it has a gyroscope from then on
 //   quit                           end the run
@@ -124,13 +125,20 @@ namespace Host
 					button.gameObject.SendMessage("OnClick");
 					break;
 				case "send":
+				case "menu":
 					GameObject target = PlayerLoop.Objects.LastOrDefault(o => o.name == parts[1]);
 					if (target == null)
 					{
 						Console.WriteLine("[host] no object " + parts[1]);
-						return;
 					}
-					target.SendMessage(parts[2], parts.Length < 4 ? null : Argument(parts[3]));
+					else if (parts[0] == "send")
+					{
+						target.SendMessage(parts[2], parts.Length < 4 ? null : Argument(parts[3]));
+					}
+					else if (!PlayerLoop.RunMenuItem(target, parts[2]))
+					{
+						Console.WriteLine("[host] no menu item " + parts[2]);
+					}
 					break;
 				default: Console.WriteLine("[host] unknown step " + step); break;
 			}

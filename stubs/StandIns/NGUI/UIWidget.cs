@@ -34,4 +34,20 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
+	/// <summary>The panel's area in its own space (bottom-left, top-left, top-right, bottom-right):
+	/// unclipped, the screen, one unit a pixel round the UI root.</summary>
+	public Vector3[] localCorners
+	{
+		get
+		{
+			float w = Screen.width / 2f;
+			float h = Screen.height / 2f;
+			Vector3[] corners = { new Vector3(-w, -h, 0), new Vector3(-w, h, 0), new Vector3(w, h, 0), new Vector3(w, -h, 0) };
+			for (int i = 0; i < 4; i++)
+			{
+				corners[i] = transform.InverseTransformPoint(transform.root.TransformPoint(corners[i]));
+			}
+			return corners;
+		}
+	}
 }

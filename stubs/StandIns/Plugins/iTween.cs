@@ -1,5 +1,5 @@
 // Stand-in for the iTween plug-in: each tween is an iTween component on the object it moves, run in
-// its Update over scaled game time. MoveTo and FadeTo with the keys the scripts pass; a new
+// its Update over scaled game time. MoveTo, RotateBy and FadeTo with the keys the scripts pass; a new
 // tween of the same kind replaces a running one on the object; oncomplete is sent as a message when a
 // tween (or each loop of it) ends. FadeTo fades the material colour of the renderers of the object and
 // its children.
@@ -12,19 +12,21 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		linear,
-		easeInExpo
+		easeInExpo,
+		easeOutExpo
 	}
 
 	public enum LoopType
 	{
 		none,
+		loop,
 		pingPong
 	}
 
 	string kind;
 	Hashtable args;
 	float time = 1;
-	EaseType easeType = EaseType.linear;
+	EaseType easeType = EaseType.easeOutExpo;
 	LoopType loopType = LoopType.none;
 	bool begun;
 	bool reverse;
@@ -47,6 +49,11 @@ public class iTween : MonoBehaviour
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Launch(target, "move", args);
+	}
+
+	public static void RotateBy(GameObject target, Hashtable args)
+	{
+		Launch(target, "rotate", args);
 	}
 
 	public static void FadeTo(GameObject target, Hashtable args)
@@ -122,6 +129,11 @@ public class iTween : MonoBehaviour
 			to = args.Contains("position") ? (Vector3)args["position"] : from;
 			to = new Vector3(Axis("x", to.x), Axis("y", to.y), Axis("z", to.z));
 		}
+		else if (kind == "rotate")
+		{
+			from = transform.eulerAngles;
+			to = from + new Vector3(Axis("x", 0), Axis("y", 0), Axis("z", 0)) * 360;
+		}
 		else
 		{
 			Renderer first = GetComponentsInChildren<Renderer>().FirstOrDefault();
@@ -180,6 +192,10 @@ public class iTween : MonoBehaviour
 		{
 			transform.position = from + (to - from) * t;
 		}
+		else if (kind == "rotate")
+		{
+			transform.eulerAngles = from + (to - from) * t;
+		}
 		else
 		{
 			foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
@@ -196,6 +212,8 @@ public class iTween : MonoBehaviour
 		{
 		case EaseType.easeInExpo:
 			return (float)System.Math.Pow(2, 10 * (value - 1));
+		case EaseType.easeOutExpo:
+			return 1 - (float)System.Math.Pow(2, -10 * value);
 		default:
 			return value;
 		}

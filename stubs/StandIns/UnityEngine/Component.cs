@@ -31,6 +31,11 @@ namespace UnityEngine
 			get { return gameObject.GetComponent<Renderer>(); }
 		}
 
+		public AudioSource audio
+		{
+			get { return gameObject.GetComponent<AudioSource>(); }
+		}
+
 		public string tag
 		{
 			get { return gameObject.tag; }
@@ -137,6 +142,19 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2)
 		{
 			m_Type2 = requiredComponent3;
+		}
+	}
+
+	/// <summary>An item of the component's context menu in the editor; the host runs it
+	/// (PlayerLoop.RunMenuItem).</summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class ContextMenu : Attribute
+	{
+		public readonly string menuItem;
+
+		public ContextMenu(string name)
+		{
+			menuItem = name;
 		}
 	}
 }

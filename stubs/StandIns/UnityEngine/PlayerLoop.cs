@@ -122,6 +122,23 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Runs the [ContextMenu(item)] methods of the object's components, as the editor's
+		/// context menu does; false when it has none.</summary>
+		public static bool RunMenuItem(GameObject go, string item)
+		{
+			bool found = false;
+			foreach (Component component in go.components.ToArray())
+			{
+				foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.Where(m => m.GetCustomAttributes(typeof(ContextMenu), true).Any(a => ((ContextMenu)a).menuItem == item)))
+				{
+					Call(component, method.Name, null);
+					found = true;
+				}
+			}
+			return found;
+		}
+
 		static IEnumerable<MonoBehaviour> Behaviours()
 		{
 			return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>())
