@@ -9,9 +9,9 @@ using UnityEngine;
 namespace Tests
 {
 	/// <summary>
-	/// The Game scene built in this process as the host builds it, on a device whose update scene has
-	/// downloaded the bundles (zipped here from Assets/AssetBundles), with the mode chosen as the home
-	/// screen's menu would.
+	/// The Game scene (or another) built in this process as the host builds it, on a device whose
+	/// update scene has downloaded the bundles (zipped here from Assets/AssetBundles), with the mode
+	/// chosen as the home screen's menu would.
 	/// </summary>
 	public class GameScene : IDisposable
 	{
@@ -20,7 +20,19 @@ namespace Tests
 		/// <summary>What the game logged.</summary>
 		public readonly StringWriter log = new StringWriter();
 
-		public GameScene(bool single = true, bool tutorialDone = true)
+		public GameScene(bool single = true, bool tutorialDone = true) : this(null)
+		{
+			GameAttribute.instance = new GameAttribute();
+			GameAttribute.instance.currentMode = single ? GameAttribute.Mode.Single : GameAttribute.Mode.TwoPlayers;
+			GameAttribute.instance.HasSingleTutorial = tutorialDone;
+			GameAttribute.instance.HasTwoPlayersTutorial = tutorialDone;
+			GameStateManager.Reset();
+			PlayerLoop.LoadLevelNow("Game");
+			RunUntil(() => Left != null);
+		}
+
+		/// <summary>The named scene (none when null) on such a device.</summary>
+		public GameScene(string scene)
 		{
 			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
 			Console.SetOut(log);
@@ -32,13 +44,10 @@ namespace Tests
 			{
 				new FastZip().CreateZip(Path.Combine(data, "game", Path.GetFileName(bundle) + ".assetbundle"), bundle, true, null);
 			}
-			GameAttribute.instance = new GameAttribute();
-			GameAttribute.instance.currentMode = single ? GameAttribute.Mode.Single : GameAttribute.Mode.TwoPlayers;
-			GameAttribute.instance.HasSingleTutorial = tutorialDone;
-			GameAttribute.instance.HasTwoPlayersTutorial = tutorialDone;
-			GameStateManager.Reset();
-			PlayerLoop.LoadLevelNow("Game");
-			RunUntil(() => Left != null);
+			if (scene != null)
+			{
+				PlayerLoop.LoadLevelNow(scene);
+			}
 		}
 
 		public GameManager Game
