@@ -9,7 +9,9 @@
 //   click:PATH                     click the active button whose path ends with PATH
 //   tap:PATH                       tap the active object whose path ends with PATH (EasyTouch)
 //   send:OBJECT:METHOD[:ARG]       send a message (ARG an int, true/false or text) to an object by name
+//   menu:OBJECT:ITEM               run the item of the object's context menu, as the editor does
 //   network:wifi|mobile|none       change the network
+//   gyro:X,Y,Z                     turn the device to this attitude (Euler angles); it has a gyroscope from then on
 //   quit                           end the run
 using System;
 using System.Collections.Generic;
@@ -101,6 +103,10 @@ namespace Host
 				case "screen": PrintScreen(); break;
 				case "key": PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
 				case "network": PlayerLoop.reachability = Network(parts[1]); break;
+				case "gyro":
+					float[] angles = parts[1].Split(',').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+					PlayerLoop.gyroAttitude = Quaternion.Euler(angles[0], angles[1], angles[2]);
+					break;
 				case "quit": PlayerLoop.quitRequested = true; break;
 				case "tap":
 					GameObject picked = Pick(parts[1], o => true);
@@ -130,13 +136,20 @@ namespace Host
 					input.GetComponent<UIInput>().value = string.Join(":", parts, 2, parts.Length - 2);
 					break;
 				case "send":
+				case "menu":
 					GameObject target = PlayerLoop.Objects.LastOrDefault(o => o.name == parts[1]);
 					if (target == null)
 					{
 						Console.WriteLine("[host] no object " + parts[1]);
-						return;
 					}
-					target.SendMessage(parts[2], parts.Length < 4 ? null : Argument(parts[3]));
+					else if (parts[0] == "send")
+					{
+						target.SendMessage(parts[2], parts.Length < 4 ? null : Argument(parts[3]));
+					}
+					else if (!PlayerLoop.RunMenuItem(target, parts[2]))
+					{
+						Console.WriteLine("[host] no menu item " + parts[2]);
+					}
 					break;
 				default: Console.WriteLine("[host] unknown step " + step); break;
 			}
@@ -171,6 +184,10 @@ namespace Host
 			foreach (GameObject root in PlayerLoop.Objects.Where(o => o.transform.parent == null && o.activeInHierarchy))
 			{
 				Print(root, 1);
+			}
+			foreach (string box in PlayerLoop.guiBoxes)
+			{
+				Console.WriteLine("  " + box);
 			}
 		}
 

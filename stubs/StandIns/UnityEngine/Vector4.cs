@@ -1,20 +1,6 @@
-// Stand-in for the Unity 4 engine: two- and four-component vectors, kept as set.
+// Stand-in for the Unity 4 engine: a four-component vector, kept as set.
 namespace UnityEngine
 {
-	public struct Vector2
-	{
-		public float x;
-		public float y;
-
-		public Vector2(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-		}
-
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
-	}
-
 	public struct Vector4
 	{
 		public float x;
