@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The shop's tabs of charge cells: 3 the gold (RMB) packs, 4 the e-coin packs and 5 the vigour
-/// packs (tabs 0 to 2, the skins and items, are not in these scripts). It opens on its default tab.
+/// The shop's tabs of charge cells, numbered as the stats screen asks for them (5, the vigour packs):
+/// 3 the gold (RMB) packs, 4 the e-coin packs and 5 the vigour packs; lower numbers are pages that
+/// are not in these scripts. It opens on its default tab.
 /// </summary>
 public class UIShopController : MonoBehaviour
 {
