@@ -6,7 +6,6 @@ using System.Threading;
 using com.renraria.BreakupMaster;
 using Protocols;
 using Protocols.Util;
-using Servers;
 using UnityEngine;
 using Xunit;
 
