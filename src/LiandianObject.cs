@@ -260,6 +260,12 @@ public class LiandianObject : ObstacleObject
 					EasyTouch.On_TouchUp -= ProcessLiandian;
 					inLiandian = false;
 					selfCollider.enabled = false;
+					if(GameManager.instance != null)
+					{
+						GameManager.instance.SetGameSpeed(1f);
+						_animator.speed = 1;
+						GameManager.instance.SetInputEnable(true);
+					}
 					iTween.FadeTo(liandianModel.gameObject, iTween.Hash("alpha", 0f, "time", 1f, "easetype", iTween.EaseType.easeInExpo));
 				}
 				return;

@@ -33,6 +33,16 @@ namespace Tests
 				Assert.Equal(scene.Left.transform.position.z - 6, Camera.main.transform.position.z, 1);
 				Assert.Equal("city", AudioManager.instance.GetComponent<AudioSource>().clip);
 				Assert.True(AudioManager.instance.GetComponent<AudioSource>().isPlaying);
+
+				// The tutorial's tap trap clears on its third tap and gives back full speed.
+				scene.RunUntil(() => Time.timeScale == 0.2f);
+				GameObject model = Spawned("ObstaclePool").Single(t => t.name.StartsWith("O_Liandian")).Find("Model").gameObject;
+				for (int i = 0; i < 3; i++)
+				{
+					EasyTouch.Tap(model);
+				}
+				Assert.Equal(1f, Time.timeScale);
+				Assert.NotNull(TutorialController.Current);
 			}
 		}
 
