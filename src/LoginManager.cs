@@ -357,7 +357,7 @@ public class LoginManager : MonoBehaviour
 							// create directory
 							if (directoryName.Length > 0)
 							{
-								System.IO.Directory.CreateDirectory(directoryName);
+								System.IO.Directory.CreateDirectory(Path.GetDirectoryName(destname));
 							}
 							
 							// save file

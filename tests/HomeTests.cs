@@ -60,8 +60,11 @@ namespace Tests
 		{
 			using (GameRun run = new GameRun())
 			{
+				Directory.CreateDirectory(Path.Combine(run.serverData, "resource/images"));
+				File.WriteAllText(Path.Combine(run.serverData, "resource/images/banner.txt"), "banner");
 				string first = run.Host(true, "--scene Home --seconds 3 2:screen");
 				Assert.Contains("LoginReward(Clone)", first);
+				Assert.Equal("banner", File.ReadAllText(Path.Combine(run.data, "resource/102_images/banner.txt")));
 				Assert.Contains("CurrentServerTimeKey", run.Prefs);
 				Assert.Contains("\"ResourceVersion\":\"s:1\"", run.Prefs);
 				string saved = Path.Combine(run.data, "resource/102_activity.json");
