@@ -10,7 +10,7 @@ public class PrefabManager : MonoBehaviour {
         {
             if (parent == null)
             {
-                parent = Camera.current.transform;
+                parent = Camera.main.transform;
             }
             return parent;
         }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity 4 engine: a camera that maps world points to the screen. Nothing is
-// rendered, so the current camera is the first enabled one, as when one camera draws the scene.
+// Stand-in for the Unity 4 engine: a camera that maps world points to the screen.
 using System.Linq;
 
 namespace UnityEngine
@@ -13,11 +12,6 @@ namespace UnityEngine
 		public static Camera main
 		{
 			get { return Enabled("MainCamera"); }
-		}
-
-		public static Camera current
-		{
-			get { return Enabled(null); }
 		}
 
 		static Camera Enabled(string tag)
