@@ -7,7 +7,7 @@ using UnityEngine;
 public class SimpleGyro : MonoBehaviour {
     private bool gyroVisible;
     private Gyroscope gyro;
-    private Quaternion rotFix;
+    private Quaternion rotFix = Quaternion.identity;
     public Quaternion curAttitude;
     public float eulerAngleX = 0;
 
@@ -36,7 +36,7 @@ public class SimpleGyro : MonoBehaviour {
         }
 
         // Each value is a rotation about z: 90° for LandscapeLeft (0.7071 is sin 45°) and 180° for
-        // Portrait. Other orientations leave rotFix at its default.
+        // Portrait. Other orientations keep the identity.
         if (Screen.orientation == ScreenOrientation.LandscapeLeft) {
             rotFix = new Quaternion(0, 0, 0.7071f, 0.7071f);
         } else if (Screen.orientation == ScreenOrientation.Portrait) {

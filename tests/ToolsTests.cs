@@ -28,7 +28,7 @@ namespace Tests
 				prefabs.CreatePrefab("NoSuchPanel");
 				scene.Frames(10);
 				GameObject panel = scene.Find("TestPanel");
-				Assert.Equal(Camera.current.transform, panel.transform.parent);
+				Assert.Equal(Camera.main.transform, panel.transform.parent);
 				Assert.Equal("Lua runs on TestPanel", panel.GetComponent<UILabel>().text);
 				Assert.Single(PlayerLoop.Objects, o => o.name == "TestPanel");
 				Assert.Null(scene.Find("NoSuchPanel"));
@@ -55,7 +55,7 @@ namespace Tests
 				Quaternion attitude = Quaternion.Euler(30, 45, 0);
 				PlayerLoop.gyroAttitude = attitude;
 				scene.Frames(3);
-				Transform camParent = Camera.current.transform.parent;
+				Transform camParent = Camera.main.transform.parent;
 				Assert.Equal("camParent", camParent.name);
 				Assert.Equal(Quaternion.Euler(90, 90, 0).ToString(), camParent.rotation.ToString());
 				Assert.Contains("CamRot :" + (attitude * new Quaternion(0, 0, 0.7071f, 0.7071f)), scene.log.ToString());
@@ -65,10 +65,19 @@ namespace Tests
 			using (GameScene scene = new GameScene("Tests"))
 			{
 				scene.Frames(3);
-				Assert.Equal("camParent", Camera.current.transform.parent.name);
+				Assert.Equal("camParent", Camera.main.transform.parent.name);
 				Assert.DoesNotContain("CamRot", scene.log.ToString());
 				Assert.Empty(PlayerLoop.guiBoxes);
 			}
+			Screen.orientation = ScreenOrientation.LandscapeRight;
+			using (GameScene scene = new GameScene("Tests"))
+			{
+				Quaternion attitude = Quaternion.Euler(30, 45, 0);
+				PlayerLoop.gyroAttitude = attitude;
+				scene.Frames(3);
+				Assert.Contains("CamRot :" + attitude, scene.log.ToString());
+			}
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
 		}
 
 		[Fact]
