@@ -26,6 +26,7 @@ public class AssetBundleDownloader : MonoBehaviour   {
 	private int _mod=1;
 	private bool bStartDownload;
 	private bool bCheckedVersion;
+	private bool downloadFailed;
 	bool popedAlert = false;
 	private bool _stopAnimate=false;	
 	private Thread downloadThread = null;
@@ -57,6 +58,12 @@ public class AssetBundleDownloader : MonoBehaviour   {
 			PlayerPrefs.SetString(Const.AssetBundleVersionKey,serverVersion);
 			DidCheckVersion ();
 			bCheckedVersion = false;
+		}
+
+		if(downloadFailed){
+			downloadFailed = false;
+			popedAlert = true;
+			DidCheckVersionFailed();
 		}
 		
 		if (Time.frameCount % 5 == 0){//5帧检查一次网络
@@ -177,70 +184,78 @@ public class AssetBundleDownloader : MonoBehaviour   {
 
 	void DownloadFiles (object obj=null) {
 
-		while(leftDownloadFiles.Count>0){
-			string file = leftDownloadFiles[leftDownloadFiles.Count-1];
+		try {
+			while(leftDownloadFiles.Count>0){
+				string file = leftDownloadFiles[leftDownloadFiles.Count-1];
 
-			writingFilePath=LocalSavePath+file;
-			Debug.Log("save filePath :"+writingFilePath);
+				writingFilePath=LocalSavePath+file;
+				Debug.Log("save filePath :"+writingFilePath);
 
-			long startPosition=-1;
+				long startPosition=-1;
 
-			if(File.Exists(writingFilePath)){
+				if(File.Exists(writingFilePath)){
 
-			    startPosition=File.ReadAllBytes(writingFilePath).Length;
-			}
+				    startPosition=File.ReadAllBytes(writingFilePath).Length;
+				}
 
-			dProgress = 0.0f;
-			DownloadIndex = AssetCount-leftDownloadFiles.Count + 1;
+				dProgress = 0.0f;
+				DownloadIndex = AssetCount-leftDownloadFiles.Count + 1;
 
-			string url = Util.RemoteAssetURL(file);		
-			HttpWebRequest httpReq = (HttpWebRequest)WebRequest.Create(url); 
-			HttpWebResponse res = (HttpWebResponse)httpReq.GetResponse();
-			long fileLength=res.ContentLength;
+				string url = Util.RemoteAssetURL(file);		
+				HttpWebRequest httpReq = (HttpWebRequest)WebRequest.Create(url); 
+				using (HttpWebResponse res = (HttpWebResponse)httpReq.GetResponse()) {
+					long fileLength=res.ContentLength;
 
-			if(startPosition>=0 && fileLength==startPosition){
-				dProgress=1;
+					if(startPosition>=0 && fileLength==startPosition){
+						dProgress=1;
+						leftDownloadFiles.RemoveAt(leftDownloadFiles.Count-1);
+						DownloadIndex = AssetCount-leftDownloadFiles.Count;
+						if(leftDownloadFiles.Count==0){
+							DidDownload();
+						}
+						res.Close();
+						continue;
+					}
+
+		
+					if(res.ContentLength!=0){
+						
+						using (Stream stream = res.GetResponseStream())
+						using (Stream outStream =new FileStream(writingFilePath,FileMode.Create)) {
+
+							long totalDownloadedByte=0;  
+							byte[] bArr = new byte[1024];  
+							int size = stream.Read(bArr, 0,(int)bArr.Length);
+							Debug.Log("osize "+size);
+
+
+							while (size > 0) {
+								totalDownloadedByte=size+totalDownloadedByte;  
+								outStream.Write(bArr, 0, size);  
+								size = stream.Read(bArr, 0, (int)bArr.Length);  
+								dProgress = totalDownloadedByte*1.0f / fileLength;
+							}
+
+							outStream.Close();  
+							stream.Close();  
+							res.Close();
+						}
+					}else{
+						Debug.LogError("this file is not on server");
+					}
+				}
+					
 				leftDownloadFiles.RemoveAt(leftDownloadFiles.Count-1);
-				DownloadIndex = AssetCount-leftDownloadFiles.Count;
+
+
 				if(leftDownloadFiles.Count==0){
 					DidDownload();
 				}
-				res.Close();
-				continue;
 			}
-
-	
-			if(res.ContentLength!=0){
-				
-				Stream stream = res.GetResponseStream();  
-				Stream outStream =new FileStream(writingFilePath,FileMode.Create);
-
-				long totalDownloadedByte=0;  
-				byte[] bArr = new byte[1024];  
-				int size = stream.Read(bArr, 0,(int)bArr.Length);
-				Debug.Log("osize "+size);
-
-
-				while (size > 0) {
-					totalDownloadedByte=size+totalDownloadedByte;  
-					outStream.Write(bArr, 0, size);  
-					size = stream.Read(bArr, 0, (int)bArr.Length);  
-					dProgress = totalDownloadedByte*1.0f / fileLength;
-				}
-
-				outStream.Close();  
-				stream.Close();  
-				res.Close();
-				
-				leftDownloadFiles.RemoveAt(leftDownloadFiles.Count-1);
-
-
-				if(leftDownloadFiles.Count==0){
-					DidDownload();
-				}
-			}else{
-				Debug.LogError("this file is not on server");
-			}
+		} catch (System.Exception e) {
+			// A failed request or transfer ends the download; Update then shows the network alert.
+			Debug.LogError(e.Message);
+			downloadFailed = true;
 		}
 
 

@@ -1,5 +1,9 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
@@ -52,7 +56,49 @@ namespace Tests
 				string down = run.Host(false, "--seconds 4 1.5:screen 2:click:Confirm");
 				Assert.Contains("The network is unavailable.", down);
 				Assert.Contains("Application.Quit", down);
+
+				// A file the server does not have fails the download with the same alert.
+				File.WriteAllText(Path.Combine(run.serverData, "version.txt"), "version=2\nprefabs={common.assetbundle,Missing.assetbundle}");
+				string missing = run.Host(true, "--seconds 4 1.5:screen 2:click:Confirm");
+				Assert.Contains("The network is unavailable.", missing);
+				Assert.Contains("Application.Quit", missing);
 			}
+		}
+
+		[Fact]
+		public void UpdatePassesOverAFileTheServerSendsEmpty()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						using (TcpClient client = listener.AcceptTcpClient())
+						{
+							StreamReader reader = new StreamReader(client.GetStream());
+							string body = reader.ReadLine().Contains("version.txt") ? "version=2\nprefabs={Empty.assetbundle}" : "";
+							while (reader.ReadLine() != "")
+							{
+							}
+							byte[] bytes = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+							client.GetStream().Write(bytes, 0, bytes.Length);
+						}
+					}
+				}
+				catch (SocketException)
+				{
+				}
+			}) { IsBackground = true }.Start();
+			using (GameScene scene = new GameScene("Update"))
+			{
+				WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+				scene.RunUntil(() => scene.log.ToString().Contains("DownloadAssets complete"));
+				Assert.Equal(1, Count(scene.log.ToString(), "this file is not on server"));
+			}
+			listener.Stop();
 		}
 
 		[Fact]
