@@ -46,6 +46,9 @@ public class RunnerSystem : MonoBehaviour
     private float _lastBackdropPatternPosZ;
     private bool replaceSceneTrigger;
     
+    // One generator for every draw: a new time-seeded one per piece repeats the piece within a frame.
+    private static System.Random backdropRandom = new System.Random();
+
     private List<PathologicalGames.PrefabPool> backdropPrefabPools_;
     private List<string> backdropSetA_;
     
@@ -422,6 +425,7 @@ public class RunnerSystem : MonoBehaviour
             continue;
             _bdList.Add(trans);
         }
+        float shift = 0;
         for (int j = 0, jl = _bdList.Count; j < jl; ++j)
         {
             Transform trans = _bdList[j];
@@ -433,10 +437,11 @@ public class RunnerSystem : MonoBehaviour
             _lastBackdropPatternPosZ -= (bminfo.size - newBGBInfo.size );
             if (j > 0)
             {
-                // Piece j moves back j times its own size difference. For example, j = 2 with
-                // sizes 10 and 8 gives z - 4. Piece 0 keeps its place.
-                newBGB.position = new Vector3(0,-.08f, trans.position.z - j * (bminfo.size - newBGBInfo.size));
+                // Piece j moves back by the size differences of the pieces before it, so the new
+                // pieces lie end to end. Piece 0 keeps its place.
+                newBGB.position = new Vector3(0,-.08f, trans.position.z - shift);
             }
+            shift += bminfo.size - newBGBInfo.size;
             // The new name must stay free of the obstacle and powerup prefixes, or Despawn would
             // treat it as an item.
             newBGB.name = "replaced" + j;
@@ -547,7 +552,7 @@ public class RunnerSystem : MonoBehaviour
     /// </summary>
     Transform GetRandomBackdropFromPool()
     {
-        System.Random r = new System.Random();
+        System.Random r = backdropRandom;
         List<String> list;
         switch (curSceneType)
         {

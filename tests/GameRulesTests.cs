@@ -69,6 +69,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BackdropsOfTheNextStreetLieEndToEnd()
+		{
+			using (GameScene scene = new GameScene().Start())
+			{
+				scene.RunUntil(() => GameTests.Spawned("BackdropPool").Select(t => t.GetComponent<BackdropInfo>().size).Distinct().Count() > 1);
+				PlayerLoop.PressKey(KeyCode.R);
+				scene.Frames(2);
+				float[] z = GameTests.Spawned("HtBackdropPool").Select(t => t.position.z).OrderBy(p => p).ToArray();
+				Assert.True(z.Length > 2);
+				for (int i = 1; i < z.Length; i++)
+				{
+					Assert.Equal(z[i - 1] + 25, z[i], 2);
+				}
+			}
+		}
+
+		[Fact]
 		public void MagnetTakesACoinFromTheNearerRunner()
 		{
 			using (GameScene scene = new GameScene(false).Start().ClearLane())

@@ -10,7 +10,7 @@ namespace Tests
 	/// </summary>
 	public class GameTests
 	{
-		static Transform[] Spawned(string pool)
+		internal static Transform[] Spawned(string pool)
 		{
 			Transform t = PoolManager.Pools[pool].transform;
 			return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToArray();
