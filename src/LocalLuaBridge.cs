@@ -21,17 +21,28 @@ public class LocalLuaBridge : MonoBehaviour
     /// </summary>
     public static AssetBundle common = null;
 
+    /// <summary>
+    /// The instance loading the shared bundle; others that start meanwhile wait for it.
+    /// </summary>
+    private static LocalLuaBridge commonLoader = null;
+
     void Start()
     {
         if (common != null)
         {
             LuaCallMain(common);
         }
+        else if (commonLoader != null)
+        {
+            StartCoroutine(StartWhenLoaded());
+        }
         else
         {
             Debug.Log("LocalLuaBridge start");
+            commonLoader = this;
             StartCoroutine(loadAssetBundle("common.assetbundle", delegate(WWW www)
             {
+                commonLoader = null;
                 if (www.assetBundle != null)
                 {
                     if (www.assetBundle.Contains(LocalMainName))
@@ -43,6 +54,18 @@ public class LocalLuaBridge : MonoBehaviour
                 }
             }));
         }
+    }
+
+    /// <summary>
+    /// Starts again once the loader is done or gone, so a failed load is tried again.
+    /// </summary>
+    private IEnumerator StartWhenLoaded()
+    {
+        while (commonLoader != null)
+        {
+            yield return null;
+        }
+        Start();
     }
 
     void LuaCallMain(AssetBundle bundle)

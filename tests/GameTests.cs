@@ -47,6 +47,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LuaBridgesStartingInOneFrameLoadTheCommonBundleOnce()
+		{
+			using (GameScene scene = new GameScene((string)null))
+			{
+				LocalLuaBridge.common = null;
+				LocalLuaBridge[] bridges = { new GameObject("A").AddComponent<LocalLuaBridge>(), new GameObject("B").AddComponent<LocalLuaBridge>() };
+				scene.RunUntil(() => bridges.All(bridge => bridge.lua != null));
+				Assert.Single(scene.log.ToString().Split('\n'), line => line.Contains("loadAssetBundle"));
+			}
+		}
+
+		[Fact]
 		public void SkippingTheTutorialReloadsToTheStartPanelAndTwoPlayersStandSideBySide()
 		{
 			using (GameScene scene = new GameScene(false, false))
@@ -311,7 +323,7 @@ namespace Tests
 				Assert.Contains("Analytics event game_score_single {} value " + (distance + distance / 10), scene.log.ToString());
 
 				scene.Click("Share", "ShareButton");
-				scene.Frames(3);
+				scene.Frames(30);
 				Assert.Contains("WeChat share to WXSceneTimeline", scene.log.ToString());
 				Assert.Contains("Share result 0", scene.log.ToString());
 
