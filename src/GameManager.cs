@@ -101,9 +101,9 @@ public class GameManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// The global game speed is reset before leaving, because SetGameSpeed changes state that
+		// The global game speed is reset before leaving, even while paused, because it is state that
 		// outlasts this object.
-		SetGameSpeed(1);
+		GameAttribute.SetGameSpeed(1);
 		DespawnAllObjects();
 	}
 

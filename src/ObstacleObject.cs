@@ -231,9 +231,9 @@ public class ObstacleObject : InfiniteObject
 	{
 		float origZ = transform.position.z;
 		float destZ = origZ - 50;
-		// Covers 50 units scaled by animator speed. At moveSpeed 10 and speed 1 that takes 5 s.
-		// This needs an Animator, and a speed of 0 divides by zero.
-		float time = 50 / (moveSpeed * _animator.speed);
+		// Covers 50 units scaled by animator speed (1 without an Animator). At moveSpeed 10 and
+		// speed 1 that takes 5 s. A speed of 0 divides by zero.
+		float time = 50 / (moveSpeed * (_animator != null ? _animator.speed : 1));
 		
 		iTween.MoveTo( gameObject, iTween.Hash("z", destZ, "time", time, "easetype", iTween.EaseType.linear));
 	}

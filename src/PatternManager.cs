@@ -123,6 +123,7 @@ public class PatternManager : MonoBehaviour
 					break;
 				}
 			}
+			preRandomIdx = newIdx;
 			PatternSource p = currentLinePool [newIdx];
 			// Removed so it cannot come up again until the pool is refilled.
 			currentLinePool.Remove (p);
@@ -249,6 +250,7 @@ public class PatternManager : MonoBehaviour
 			}
 			// Passing false frees the bundle while keeping the already loaded objects usable.
 			asset.assetBundle.Unload(false);
+			asset.Dispose();
 		}
 			
 		// Forces the next draw to build its pool from the lists just loaded.

@@ -222,7 +222,7 @@ public class UIRankController : MonoBehaviour {
 
 			User.Instance.userName = saveRoleRe.userName;
 			// The name the server returns replaces the local one before the rankings are fetched.
-			StartCoroutine(GetRank(_which));
+			StartCoroutine(GetRank(which));
 			input.Close();
 			break;
 		}

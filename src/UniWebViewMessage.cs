@@ -16,16 +16,16 @@ public struct UniWebViewMessage
 			string rest = string.Empty;
 			for (int i = 1; i < parts.Length; i++)
 			{
-				rest += parts[i];
+				rest += (i > 1 ? "://" : string.Empty) + parts[i];
 			}
-			string[] pathAndQuery = rest.Split(new char[] { "?"[0] });
+			string[] pathAndQuery = rest.Split(new char[] { "?"[0] }, 2);
 			path = pathAndQuery[0];
 			args = new Dictionary<string, string>();
 			if (pathAndQuery.Length > 1)
 			{
 				foreach (string pair in pathAndQuery[1].Split(new char[] { "&"[0] }))
 				{
-					string[] keyValue = pair.Split(new char[] { "="[0] });
+					string[] keyValue = pair.Split(new char[] { "="[0] }, 2);
 					// Pairs without "=" are dropped. For a repeated key, the last one wins.
 					if (keyValue.Length > 1)
 					{
