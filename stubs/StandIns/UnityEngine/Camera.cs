@@ -11,13 +11,11 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get { return Enabled("MainCamera"); }
-		}
-
-		static Camera Enabled(string tag)
-		{
-			return PlayerLoop.Objects.Where(o => o.activeInHierarchy && (tag == null || o.tag == tag))
-				.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+			get
+			{
+				return PlayerLoop.Objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
+					.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+			}
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
