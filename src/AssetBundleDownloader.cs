@@ -74,7 +74,7 @@ public class AssetBundleDownloader : MonoBehaviour   {
 		
 	IEnumerator Animate(){
 		while(!_stopAnimate){
-			yield return new WaitForSeconds(0.083333336f);
+			yield return new WaitForSeconds(1f / 12);
 			_mod=(_mod % 6)+1;
 			loadingRunner.spriteName="loading"+_mod;
 			yield return 0;
@@ -225,14 +225,14 @@ public class AssetBundleDownloader : MonoBehaviour   {
 
 							long totalDownloadedByte=0;  
 							byte[] bArr = new byte[1024];  
-							int size = stream.Read(bArr, 0,(int)bArr.Length);
+							int size = stream.Read(bArr, 0,bArr.Length);
 							Debug.Log("osize "+size);
 
 
 							while (size > 0) {
 								totalDownloadedByte=size+totalDownloadedByte;  
 								outStream.Write(bArr, 0, size);  
-								size = stream.Read(bArr, 0, (int)bArr.Length);  
+								size = stream.Read(bArr, 0, bArr.Length);  
 								dProgress = totalDownloadedByte*1.0f / fileLength;
 							}
 
@@ -315,7 +315,7 @@ public class AssetBundleDownloader : MonoBehaviour   {
 
 
 		foreach (string text in reader) {
-			Debug.Log(("text" + text + "\n"));
+			Debug.Log("text" + text + "\n");
 			if (text.Contains("version"))
 			{
 				Debug.Log(text.Split("=".ToCharArray())[1]);
@@ -349,7 +349,7 @@ public class AssetBundleDownloader : MonoBehaviour   {
 		string[] result=null;
 		
 		foreach (string text in reader) {
-			Debug.Log(("text" + text + "\n"));
+			Debug.Log("text" + text + "\n");
 			if (text.Contains(key))
 			{
 				Debug.Log(text.Split("=".ToCharArray())[1]);

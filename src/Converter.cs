@@ -112,7 +112,7 @@ public class Converter {
 
     static UInt32 swapByteOrder(UInt32 value) {
             UInt32 littleEndian = 
-                (UInt32)(    
+                (    
                     ((0xFF000000 & value) >> 24) 
                     | ((0x00FF0000 & value) >> 8) 
                     | ((0x0000FF00 & value) << 8) 

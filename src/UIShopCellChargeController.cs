@@ -123,7 +123,7 @@ public class UIShopCellChargeController : MonoBehaviour {
 		if (gift != null && Config.IsFirstCharge(item.id)) {
 			NGUITools.SetActive(spriteFirst.gameObject, true);
 			// The gift count is a percentage turned into a multiplier: a count of 100 gives "x2".
-			labelFirst.text = StringManager.Instance.stringMapper.charge_first + "x" + (1 + (float)gift.Count () / 100.0f);			
+			labelFirst.text = StringManager.Instance.stringMapper.charge_first + "x" + (1 + gift.Count () / 100.0f);			
 		} else {
 			NGUITools.SetActive(spriteFirst.gameObject, false);
 		}
