@@ -552,7 +552,6 @@ public class RunnerSystem : MonoBehaviour
     /// </summary>
     Transform GetRandomBackdropFromPool()
     {
-        System.Random r = backdropRandom;
         List<String> list;
         switch (curSceneType)
         {
@@ -569,7 +568,7 @@ public class RunnerSystem : MonoBehaviour
             list = backdropSetA_;
             break;
         }
-        int nRand = r.Next(0, list.Count);
+        int nRand = backdropRandom.Next(0, list.Count);
         Transform prefab;
         switch (curSceneType)
         {
