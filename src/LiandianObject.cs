@@ -119,20 +119,20 @@ public class LiandianObject : ObstacleObject
 	{
 		base.OnSpawned();
 		
-		Vector3 liandianTilt = Vector3.zero;
+		Vector3 liandianCount = Vector3.zero;
 		if (GameManager.instance != null)
 		{
 			// The config packs the three tap thresholds into one vector as x, y and z, for example
 			// (3, 10, 20) to match the defaults.
-			liandianTilt = GameConfig.GetLiandianCount(GameManager.instance.GetCurGameLevel());
+			liandianCount = GameConfig.GetLiandianCount(GameManager.instance.GetCurGameLevel());
 		}
 		else
 		{
-			liandianTilt = GameConfig.GetLiandianCount(GameLevel.Easy);
+			liandianCount = GameConfig.GetLiandianCount(GameLevel.Easy);
 		}
-		tapPhase1 = (int)liandianTilt.x;
-		tapPhase2 = (int)liandianTilt.y;
-		tapPhase3 = (int)liandianTilt.z;
+		tapPhase1 = (int)liandianCount.x;
+		tapPhase2 = (int)liandianCount.y;
+		tapPhase3 = (int)liandianCount.z;
 	}
 	
 	public override void OnDespawned()
