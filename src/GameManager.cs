@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour {
 
 		int openingSprintValue = GameAttribute.instance.GetNormalValue(501);
 		// The duration starts at 1 second and gains the normal value of item 501. With a value of
-		// 3, the sprint lasts 4 seconds, counted down in 0.1 second steps by EndOpeningSprint2.
+		// 3, the sprint lasts 4 seconds, counted down in 0.1 second steps by CountDownOpeningSprint.
 		openingSprintDuration += openingSprintValue;
 
 		CheckGameLevel ();
@@ -870,7 +870,7 @@ public class GameManager : MonoBehaviour {
 
 		if (canUse) {
 			hasEndSprint = false;
-			StartCoroutine(EndOpeningSprint2());
+			StartCoroutine(CountDownOpeningSprint());
 		}
 	}
 
@@ -899,7 +899,7 @@ public class GameManager : MonoBehaviour {
 		hasEndSprint = true;
 	}
 
-	private IEnumerator EndOpeningSprint2()
+	private IEnumerator CountDownOpeningSprint()
 	{
 		// This loop waits through pauses and resumes the countdown. The inner loop stops on game
 		// over, but the outer loop keeps polling until the sprint has been ended.
